@@ -29,6 +29,12 @@ public class SpiritAITests
     const string SpiritWord = "(spirit|ghost|psyche|soul)";
 
     [Fact]
+    public void GetAnswerSyncSpeaksAsASpirit()
+    {
+        Assert.Matches("^I am a " + SpiritWord + @"\.$", new SpiritAI().GetAnswerSync("Are you a spirit?"));
+    }
+
+    [Fact]
     public void GetAnswerRaisesAnswerEvent()
     {
         var ai = new SpiritAI();
@@ -38,6 +44,14 @@ public class SpiritAITests
         ai.GetAnswer("Do you love me?");
         Assert.True(answered.Wait(TimeSpan.FromSeconds(10)));
         Assert.Equal("I do love you.", answer);
+    }
+
+    [Fact]
+    public void QueryWordsAreSwappedForTheBot()
+    {
+        var bot = new Scripted(q => "Fine.");
+        WithBots(bot).GetAnswerSync("Are you a ROBOT or a spirit?");
+        Assert.Matches("^are you a " + SpiritWord + " or a (bot|chatbot|program|computer|cleverbot)\\?$", bot.Heard[0]);
     }
 
     [Fact]

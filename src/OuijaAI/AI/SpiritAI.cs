@@ -276,12 +276,9 @@ namespace OuijaAI.AI
         private string ReplaceQuery(string query)
         {
             var r = new System.Random(DateTime.Now.Millisecond);
-            foreach (var pair in ReplaceWordsBack.ReplaceWordsDictionary)
-            {
-                query = query.Replace(pair.Key, pair.Value[r.Next(0, ReplaceWordsBack.ReplaceWordsDictionary[pair.Key].Length)]);
-            }
-
-            return query;
+            // Whole words, all in one pass, so that a word swapped in is not swapped again.
+            var pattern = @"\b(" + string.Join("|", ReplaceWordsBack.ReplaceWordsDictionary.Keys.OrderByDescending(k => k.Length).Select(Regex.Escape)) + @")\b";
+            return Regex.Replace(query, pattern, match => ReplaceWordsBack.ReplaceWordsDictionary[match.Value][r.Next(0, ReplaceWordsBack.ReplaceWordsDictionary[match.Value].Length)]);
         }
     }
 
