@@ -63,6 +63,9 @@ public class PlanchetteMoving : MonoBehaviour
 
 	private IEnumerator Moving(string question, string answerToTranslate)
 	{
+		// Each answer builds up in the panel on its own.
+		printString = string.Empty;
+
 		// Keeps only ASCII letters and digits, so "Yes!" becomes "Yes"; letters outside A–Z are
 		// dropped too.
 		string answerWithoutSpecSymb = Regex.Replace(answerToTranslate, @"[^0-9a-zA-Z]+", String.Empty);

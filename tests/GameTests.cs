@@ -40,4 +40,16 @@ public class GameTests
         string[] spelled = answer.ToUpperInvariant().Where(char.IsLetter).Select(c => c.ToString()).ToArray();
         Assert.Equal(spelled.Concat(new[] { "G", "O", "D", "B", "Y", "E" }), Board(lines));
     }
+
+    [Fact]
+    public void YesOrNoGoesToItsTargetAnEmptyEntryAsksNothingAndEachPanelHoldsItsOwnAnswer()
+    {
+        var lines = Play(Start, Planchette, "type yes", "wait 4", Planchette, "type", "wait 2", Planchette, "type No!", "wait 4",
+            Planchette, "type will i be rich", "wait 14");
+        Assert.Equal(new[] { "YES", "NO", "Y", "O", "U", "W", "I", "L", "B", "E", "R", "I", "C", "H" }, Board(lines));
+        Assert.Equal(3, lines.Count(l => l == "screen: The spirit is answering..."));
+        Assert.Contains("screen: no!", lines);
+        Assert.Contains("screen: You will be rich.", lines);
+        Assert.DoesNotContain(lines, l => l.StartsWith("screen: yesno") || l.StartsWith("screen: no!Y"));
+    }
 }
