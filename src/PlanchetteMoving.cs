@@ -317,6 +317,7 @@ public class PlanchetteMoving : MonoBehaviour
 		soundVolume = soundVolume > 0.5f ? soundVolume/4 : soundVolume/2;
 
 		isQuit = false;
+		isMsgShow = false;
 
 		GameObject fadeObject = GameObject.Find("FadeScreen");
 		fadeSr = fadeObject.GetComponent<SpriteRenderer>();

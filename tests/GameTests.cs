@@ -52,4 +52,15 @@ public class GameTests
         Assert.Contains("screen: You will be rich.", lines);
         Assert.DoesNotContain(lines, l => l.StartsWith("screen: yesno") || l.StartsWith("screen: no!Y"));
     }
+
+    [Fact]
+    public void GoodbyeQuestionSpellsByeAndTheNextSeanceStartsClean()
+    {
+        var lines = Play(Start, Planchette, "type Good bye!", "wait 6", Start, "wait 1");
+        Assert.Equal(new[] { "B", "Y", "E" }, Board(lines));
+        Assert.Equal(new[] { HomeScene, GameScene, HomeScene, GameScene }, lines.Where(l => l.StartsWith("scene: ")));
+        int farewell = lines.IndexOf("screen: The spirit has left.");
+        Assert.InRange(farewell, lines.IndexOf("screen: BYE"), lines.LastIndexOf(HomeScene));
+        Assert.Equal(farewell, lines.LastIndexOf("screen: The spirit has left."));
+    }
 }
