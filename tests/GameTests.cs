@@ -56,8 +56,9 @@ public class GameTests
     [Fact]
     public void GoodbyeQuestionSpellsByeAndTheNextSeanceStartsClean()
     {
-        var lines = Play(Start, Planchette, "type Good bye!", "wait 6", Start, "wait 1");
-        Assert.Equal(new[] { "B", "Y", "E" }, Board(lines));
+        var lines = Play(Start, Planchette, "type Bye Bob", "wait 8", Planchette, "type Good bye!", "wait 6", Start, "wait 1");
+        Assert.Equal(new[] { "B", "Y", "E", "B", "O", "B", "B", "Y", "E" }, Board(lines));
+        Assert.Contains("screen: Bye bob.", lines);
         Assert.Equal(new[] { HomeScene, GameScene, HomeScene, GameScene }, lines.Where(l => l.StartsWith("scene: ")));
         int farewell = lines.IndexOf("screen: The spirit has left.");
         Assert.InRange(farewell, lines.IndexOf("screen: BYE"), lines.LastIndexOf(HomeScene));
@@ -196,5 +197,15 @@ public class GameTests
     {
         var lines = Play("look Background", "look Quad");
         Assert.Equal(new[] { "Background: at (540, 960), 1080 x 1920 px", "Quad: at (540, 960), 1080 x 1920 px" }, lines.Skip(lines.Count - 2));
+    }
+
+    [Fact]
+    public void TapsAreIgnoredWhileALoadIsPendingOrAnAnswerRuns()
+    {
+        var home = Play(NetworkReachability.NotReachable, Start, "tap SettingsBtn", "tap InfoBtn", "tap HomePanel/AboutBtnLabel", "tap HomePanel/ShareBtn", "tap HomePanel/ExitBtnLabel");
+        Assert.DoesNotContain(home, l => l.StartsWith("analytics: ") || l.StartsWith("shown: ") || l.StartsWith("url: ") || l == "quit");
+        var game = Play(Start, Planchette, "type will i be rich", "wait 3", Planchette, "type are you there", "wait 12");
+        Assert.Single(game, "analytics: Planchette Click");
+        Assert.Single(game, "screen: The spirit is answering...");
     }
 }
