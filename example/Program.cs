@@ -107,9 +107,10 @@ public class Player
                 print("label " + o.name + ": " + text);
             labels[Path(o)] = text;
         }
-        foreach (KeyValuePair<GameObject, bool> root in Roots().Where(r => roots[r.Key] != r.Value))
+        Dictionary<GameObject, bool> now = Roots();
+        foreach (KeyValuePair<GameObject, bool> root in now.Where(r => roots[r.Key] != r.Value))
             print((root.Value ? "shown: " : "hidden: ") + root.Key.name);
-        roots = Roots();
+        roots = now;
         foreach (string text in Host.Drawn.Where(t => !drawn.Contains(t)))
             print("screen: " + text);
         drawn = Host.Drawn;
