@@ -100,12 +100,12 @@ public class Player
             roots = Roots();
             drawn = new List<string>();
         }
-        foreach (GameObject o in Host.Objects.Where(o => o.GetComponent<UILabel>() != null))
+        foreach (UILabel label in Host.Objects.Select(o => o.GetComponent<UILabel>()).Where(l => l != null))
         {
-            string text = o.GetComponent<UILabel>().text;
-            if (!labels.TryGetValue(Path(o), out string was) || was != text)
-                print("label " + o.name + ": " + text);
-            labels[Path(o)] = text;
+            string path = Path(label.gameObject);
+            if (!labels.TryGetValue(path, out string was) || was != label.text)
+                print("label " + label.gameObject.name + ": " + label.text);
+            labels[path] = label.text;
         }
         Dictionary<GameObject, bool> now = Roots();
         foreach (KeyValuePair<GameObject, bool> root in now.Where(r => roots[r.Key] != r.Value))
