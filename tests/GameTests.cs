@@ -86,7 +86,7 @@ public class GameTests
     public void EitherStartControlChecksTheConnectionAndLoadsTheGame()
     {
         var lines = Play(Start);
-        Assert.Equal(new[] { "label StartTextLabel: Loading...", GameScene }, lines.Skip(lines.Count - 2));
+        Assert.Equal(new[] { "label StartTextLabel: Loading...", GameScene }, lines.TakeLast(2));
         Assert.Equal(GameScene, Play("tap HomePanel/StartScreenLogo").Last());
     }
 
@@ -157,14 +157,14 @@ public class GameTests
     public void ExitQuitsTheProgram()
     {
         var lines = Play("tap HomePanel/ExitBtnLabel", "tap SettingsBtn");
-        Assert.Equal(new[] { "quit", "analytics: Exit" }, lines.Skip(lines.Count - 2));
+        Assert.Equal(new[] { "quit", "analytics: Exit" }, lines.TakeLast(2));
     }
 
     [Fact]
     public void TwoTapsOnTheAnswerPanelShowTheWholeAnswerAtOnce()
     {
         var lines = Play(Start, Planchette, "type will i be rich and famous", "wait 5", "press", "press");
-        Assert.Equal(new[] { "analytics: Skip Animation", "screen: You will be rich and famous." }, lines.Skip(lines.Count - 2));
+        Assert.Equal(new[] { "analytics: Skip Animation", "screen: You will be rich and famous." }, lines.TakeLast(2));
         Assert.True(Board(lines).Length < 10);
     }
 
@@ -187,7 +187,7 @@ public class GameTests
         Assert.Equal(paused[0], paused[1]);
         Assert.Contains("screen: You will be rich and famous.", lines);
         Assert.Equal(2, lines.Count(l => l == Dialog));
-        Assert.Equal(new[] { "analytics: Force Quit" }, lines.SkipWhile(l => !l.StartsWith("analytics: Force")).Take(1));
+        Assert.Contains("analytics: Force Quit", lines);
         Assert.Equal(HomeScene, lines.Last(l => l.StartsWith("scene: ")));
         Assert.Equal(1, Time.timeScale);
     }
@@ -196,7 +196,7 @@ public class GameTests
     public void ResizeScriptsFillTheCameraView()
     {
         var lines = Play("look Background", "look Quad");
-        Assert.Equal(new[] { "Background: at (540, 960), 1080 x 1920 px", "Quad: at (540, 960), 1080 x 1920 px" }, lines.Skip(lines.Count - 2));
+        Assert.Equal(new[] { "Background: at (540, 960), 1080 x 1920 px", "Quad: at (540, 960), 1080 x 1920 px" }, lines.TakeLast(2));
     }
 
     [Fact]
