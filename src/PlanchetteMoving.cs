@@ -144,7 +144,15 @@ public class PlanchetteMoving : MonoBehaviour
 
 		isMoving = false;
 
-		// The 2 s pause keeps the farewell on screen before the scene changes.
+		yield return StartCoroutine(LeaveIfQuit());
+	}
+
+	/// <summary>
+	/// The 2 s pause keeps the farewell on screen before the scene changes. A skip starts it again,
+	/// since it stops Moving.
+	/// </summary>
+	private IEnumerator LeaveIfQuit()
+	{
 		yield return new WaitForSeconds(2);
 
 		if (isQuit) {
@@ -228,6 +236,11 @@ public class PlanchetteMoving : MonoBehaviour
 					isMoving = false;
 					audio.Stop();
 					isDoubleClick = true;
+
+					if (isQuit)
+					{
+						StartCoroutine(LeaveIfQuit());
+					}
 
 					if(GoogleAnalytics.instance && SettingsScene.isAnalyticsEnabled){
 						GoogleAnalytics.instance.LogScreen("Skip Animation");
@@ -440,6 +453,8 @@ public class PlanchetteMoving : MonoBehaviour
 					isAnswerGetting = false;
 					isAnswering = false;
 					isAnswerReady = false;
+					// A tap on an earlier answer arms no skip of this one.
+					clickCount = 0;
 
 					// Moving reads botAnswer here, inside the lock.
 					StartCoroutine(Moving(currentQuestion, botAnswer));

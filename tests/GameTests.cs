@@ -163,9 +163,17 @@ public class GameTests
     [Fact]
     public void TwoTapsOnTheAnswerPanelShowTheWholeAnswerAtOnce()
     {
-        var lines = Play(Start, Planchette, "type will i be rich and famous", "wait 5", "press", "press");
-        Assert.Equal(new[] { "analytics: Skip Animation", "screen: You will be rich and famous." }, lines.TakeLast(2));
-        Assert.True(Board(lines).Length < 10);
+        // One tap on an answer arms no skip of the next one, and a skipped farewell still ends the séance.
+        var lines = Play(Start, Planchette, "type will i be rich", "wait 2", "press", "wait 10", Planchette, "type are you my friend", "wait 1.5", "press", "wait 10",
+            Planchette, "type will i be rich and famous", "wait 5", "press", "press", "wait 1", Planchette, "type bye", "wait 0.3", "press", "press", "wait 3");
+        Assert.Contains("screen: I am your friend", lines);
+        var famous = lines.SkipWhile(l => l != "screen: will i be rich and famous").TakeWhile(l => l != "analytics: Planchette Click").ToList();
+        Assert.Equal(new[] { "analytics: Skip Animation", "screen: You will be rich and famous." }, famous.TakeLast(2));
+        Assert.True(Board(famous).Length < 10);
+        var farewell = lines.SkipWhile(l => l != "analytics: Skip Animation").Skip(2).SkipWhile(l => l != "analytics: Skip Animation").ToList();
+        Assert.Equal(new[] { "analytics: Skip Animation", "screen: BYE", "analytics: Quit Seans" }, farewell.Take(3));
+        Assert.Contains("screen: The spirit has left.", farewell);
+        Assert.Equal(HomeScene, farewell.Last(l => l.StartsWith("scene: ")));
     }
 
     [Fact]
