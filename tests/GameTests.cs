@@ -170,7 +170,7 @@ public class GameTests
         var famous = lines.SkipWhile(l => l != "screen: will i be rich and famous").TakeWhile(l => l != "analytics: Planchette Click").ToList();
         Assert.Equal(new[] { "analytics: Skip Animation", "screen: You will be rich and famous." }, famous.TakeLast(2));
         Assert.True(Board(famous).Length < 10);
-        var farewell = lines.SkipWhile(l => l != "analytics: Skip Animation").Skip(2).SkipWhile(l => l != "analytics: Skip Animation").ToList();
+        var farewell = lines.SkipWhile(l => l != "screen: bye").SkipWhile(l => l != "analytics: Skip Animation").ToList();
         Assert.Equal(new[] { "analytics: Skip Animation", "screen: BYE", "analytics: Quit Seans" }, farewell.Take(3));
         Assert.Contains("screen: The spirit has left.", farewell);
         Assert.Equal(HomeScene, farewell.Last(l => l.StartsWith("scene: ")));
