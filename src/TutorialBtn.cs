@@ -39,7 +39,7 @@ void OnMouseUp()
             // Sprite scale that fills the view, minus a small margin: width / 80 on x and height /
             // 30 on y, e.g. 17.8 / 80 ≈ 0.22 and 10 / 30 ≈ 0.33.
             tutorialImage.transform.localScale = new Vector3(toXScale / tutorialImageRenderer.sprite.bounds.size.x - toXScale / 80,
-                 screenOrthographicSize / tutorialImageRenderer.sprite.bounds.size.y - screenOrthographicSize / 30, transform.position.z);
+                 screenOrthographicSize / tutorialImageRenderer.sprite.bounds.size.y - screenOrthographicSize / 30, tutorialImage.transform.localScale.z);
         }
     }
 

@@ -39,7 +39,7 @@ namespace OuijaAI.AI
             ReplaceWordsDictionary.Add("man-robot", new string[] { "spirit", "ghost", "psyche", "soul" });
             ReplaceWordsDictionary.Add("woman-robot", new string[] { "spirit", "ghost", "psyche", "soul" });
             ReplaceWordsDictionary.Add("robot", new string[] { "spirit", "ghost", "psyche", "soul" });
-            ReplaceWordsDictionary.Add("bioroid ", new string[] { "spirit", "ghost", "psyche", "soul" });
+            ReplaceWordsDictionary.Add("bioroid", new string[] { "spirit", "ghost", "psyche", "soul" });
             ReplaceWordsDictionary.Add("autobot", new string[] { "spirit", "ghost", "psyche", "soul" });
             ReplaceWordsDictionary.Add("cleverme", new string[] { "spirit", "ghost", "psyche", "soul" });
             ReplaceWordsDictionary.Add("jabberwackybot", new string[] { "spirit", "ghost", "psyche", "soul" });
