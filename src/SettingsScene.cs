@@ -52,7 +52,7 @@ public class SettingsScene : MonoBehaviour {
 
 		if (btnsShow == true) {
 
-			float heighY = Screen.width / 3 + Screen.height / 3.5f;
+			float saveQuitWidth = Screen.width / 3 + Screen.height / 3.5f;
 
 			NextPrevBtn.label.fontSize = (int)(Screen.width * 0.04f);
 
@@ -88,7 +88,7 @@ public class SettingsScene : MonoBehaviour {
 				isAnalyticsEnabled = !isAnalyticsEnabled;
 			}
 
-			if (GUI.Button(new Rect((Screen.width/ 2 - heighY/2)+5, Screen.height*3/3.7f, heighY, (Screen.height / 7)),
+			if (GUI.Button(new Rect((Screen.width/ 2 - saveQuitWidth/2)+5, Screen.height*3/3.7f, saveQuitWidth, (Screen.height / 7)),
 			               LanguageManager.GetText("SaveQuit"), GameGUISkin.label)){
 				
 				if(GoogleAnalytics.instance && firstValue != isAnalyticsEnabled){
