@@ -196,12 +196,12 @@ public class PlanchetteMoving : MonoBehaviour
 		{
 			if (thisTransform.position.x > 0)
 			{
-				thisTransform.transform.rotation = Quaternion.AngleAxis(5f, Vector3.forward);
+				thisTransform.rotation = Quaternion.AngleAxis(5f, Vector3.forward);
 				planchetteShadow.transform.rotation = Quaternion.AngleAxis(5f, Vector3.forward);
 			}
 			else
 			{
-				thisTransform.transform.rotation = Quaternion.AngleAxis(-5f, Vector3.forward);
+				thisTransform.rotation = Quaternion.AngleAxis(-5f, Vector3.forward);
 				planchetteShadow.transform.rotation = Quaternion.AngleAxis(-5f, Vector3.forward);
 			}
 		}
