@@ -6,6 +6,5 @@ public class ResizeQuad : MonoBehaviour {
 		float height = Camera.main.orthographicSize * 2f;		
 		float width = height * Screen.width / Screen.height;		
 		transform.localScale = new Vector3(width, height, 1f);		
-		transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z);
 	}
 }
